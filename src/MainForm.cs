@@ -172,7 +172,10 @@ namespace PDTWrapper
                 proc.OutputDataReceived += new DataReceivedEventHandler(RecieveOutputFromPDT);
                 proc.Start();
 
-                proc.BeginOutputReadLine();
+                if (processStart.RedirectStandardOutput)
+                {
+                    proc.BeginOutputReadLine();
+                }
 
                 proc.WaitForExit();
             }
@@ -1301,7 +1304,7 @@ namespace PDTWrapper
                     var nodeText = thisNode.Text.Split(new char[] { ';' });
                     var routineName = "";
                     
-                    if(nodeText[1].Contains("Self:")) {
+                    if(nodeText[2].Contains("Self:")) {
                         routineName = nodeText[1].Replace("Routine: ", "");
                     }
                     else

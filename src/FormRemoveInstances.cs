@@ -1,0 +1,10 @@
+namespace PDTWrapper
+{
+    public class FormRemoveInstances : FormPDTCommand
+    {
+        public FormRemoveInstances(string scriptsFilter, MainForm main)
+            : base("Remove instances", "-remove", scriptsFilter, main)
+        {
+        }
+    }
+}
