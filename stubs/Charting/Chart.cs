@@ -10,11 +10,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
     using System.Drawing;
     using System.Linq;
 
-    public enum ChartValueType { Auto, Double, DateTime }
+    public enum ChartValueType { DateTime }
 
-    public enum SeriesChartType { Point, Line }
+    public enum SeriesChartType { Line }
 
-    public enum ChartColorPalette { None, Excel }
+    public enum ChartColorPalette { Excel }
 
     public class ChartArea
     {
@@ -28,7 +28,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public class Series
     {
-        internal List<PointF> points = new List<PointF>();
+        internal List<double[]> points = new List<double[]>();
 
         public Series(string name) { Name = name; }
 
@@ -101,7 +101,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     foreach (object row in rows)
                     {
                         var fields = TypeDescriptor.GetProperties(row);
-                        series.points.Add(new PointF(ToNumber(fields[series.XValueMember].GetValue(row)), ToNumber(fields[series.YValueMembers].GetValue(row))));
+                        series.points.Add(new[] { ToNumber(fields[series.XValueMember].GetValue(row)), ToNumber(fields[series.YValueMembers].GetValue(row)) });
                     }
                 }
             }
@@ -110,9 +110,9 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
         public void ResetAutoValues() { Invalidate(); }
 
-        private static float ToNumber(object value)
+        private static double ToNumber(object value)
         {
-            return value is DateTime ? (float)((DateTime)value).ToOADate() : Convert.ToSingle(value);
+            return value is DateTime ? ((DateTime)value).ToOADate() : Convert.ToDouble(value);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -121,15 +121,15 @@ namespace System.Windows.Forms.DataVisualization.Charting
             var shown = Series.Where(s => s.Enabled && s.points.Count > 0).ToList();
             if (shown.Count == 0) { return; }
             var all = shown.SelectMany(s => s.points).ToList();
-            float minX = all.Min(p => p.X), maxX = all.Max(p => p.X), minY = Math.Min(0, all.Min(p => p.Y)), maxY = all.Max(p => p.Y);
+            double minX = all.Min(p => p[0]), maxX = all.Max(p => p[0]), minY = Math.Min(0, all.Min(p => p[1])), maxY = all.Max(p => p[1]);
             var area = new RectangleF(10, 10, Width - 20, Height - 20);
-            Func<PointF, PointF> place = p => new PointF(
-                maxX > minX ? area.Left + (p.X - minX) / (maxX - minX) * area.Width : area.Left + area.Width / 2,
-                maxY > minY ? area.Bottom - (p.Y - minY) / (maxY - minY) * area.Height : area.Bottom);
+            Func<double[], PointF> place = p => new PointF(
+                (float)(maxX > minX ? area.Left + (p[0] - minX) / (maxX - minX) * area.Width : area.Left + area.Width / 2),
+                (float)(maxY > minY ? area.Bottom - (p[1] - minY) / (maxY - minY) * area.Height : area.Bottom));
             e.Graphics.DrawRectangle(Pens.Gray, area.X, area.Y, area.Width, area.Height);
             foreach (var series in shown)
             {
-                var placed = series.points.OrderBy(p => p.X).Select(place).ToArray();
+                var placed = series.points.OrderBy(p => p[0]).Select(place).ToArray();
                 using (var pen = new Pen(series.Color, 2))
                 {
                     if (placed.Length > 1) { e.Graphics.DrawLines(pen, placed); }
