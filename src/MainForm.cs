@@ -1230,6 +1230,7 @@ namespace PDTWrapper
             if ((e.State & TreeNodeStates.Selected) != 0)
             {
                 nodeColor = SystemColors.HighlightText;
+                e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
             }
             else if (e.Node.Text.Contains("RefID")) {
                 nodeColor = Color.DarkRed;

@@ -38,7 +38,14 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public ChartValueType XValueType { get; set; }
         public SeriesChartType ChartType { get; set; }
         public Color Color { get; set; }
-        public bool Enabled { get; set; } = true;
+        internal Chart chart;
+        private bool enabled = true;
+
+        public bool Enabled
+        {
+            get { return enabled; }
+            set { enabled = value; if (chart != null) { chart.Invalidate(); } }
+        }
     }
 
     public class SeriesCollection : IEnumerable<Series>
@@ -61,7 +68,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public Series Add(string name)
         {
             if (items.Any(s => s.Name == name)) { throw new ArgumentException("A series named " + name + " exists already"); }
-            var series = new Series(name);
+            var series = new Series(name) { chart = owner };
             items.Add(series);
             owner.Invalidate();
             return series;
