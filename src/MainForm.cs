@@ -129,7 +129,7 @@ namespace PDTWrapper
 
             if (File.Exists(processStart.FileName) == false)
             {
-                this.outputBox.Text = "无法执行" + processStart.FileName + "；文件不存在";
+                outputBox.Invoke(new Action(() => { outputBox.Text = "无法执行" + processStart.FileName + "；文件不存在"; }));
                 return;
             }
 
@@ -201,10 +201,15 @@ namespace PDTWrapper
         public void UpdateExecuteCommandThread(string toolCommand, string resourceNameSecond, string filterExpression, bool hideCmdWindow)
         {
             
-            UpdateEditCopyPath(textBoxPathToSavegame.Text);
-            ExecutePDTCommand(toolCommand, editedCopyPath, resourceNameSecond, filterExpression, hideCmdWindow);
-
-            executeCommandTask = null;
+            try
+            {
+                UpdateEditCopyPath(textBoxPathToSavegame.Text);
+                ExecutePDTCommand(toolCommand, editedCopyPath, resourceNameSecond, filterExpression, hideCmdWindow);
+            }
+            finally
+            {
+                executeCommandTask = null;
+            }
         }
 
         private StringBuilder nodeStringBuilder = new StringBuilder();
@@ -303,7 +308,7 @@ namespace PDTWrapper
                 }
                 
                 string savegameSaves = savegameFolder + @"\Saves";
-                if (System.IO.Directory.Exists(savegameSaves))
+                if (System.IO.Directory.Exists(savegameSaves) && Directory.EnumerateFiles(savegameSaves).Any())
                 {
                     var dinfo = new DirectoryInfo(savegameSaves);
                     var savegameFilePath = dinfo.GetFiles().OrderByDescending(f => f.LastWriteTime).First().FullName.ToString();
@@ -413,7 +418,7 @@ namespace PDTWrapper
 
             System.IO.File.Copy(sourcePath, destinationPath, true);
             //Copy the skse file
-            if (1 == System.Text.RegularExpressions.Regex.Matches(sourcePath, ".ess").Count) {
+            if (1 == System.Text.RegularExpressions.Regex.Matches(sourcePath, @"\.ess").Count) {
                 sourcePath = sourcePath.Replace(".ess", ".skse");
                 destinationPath = destinationPath.Replace(".ess", ".skse");
 
@@ -439,6 +444,8 @@ namespace PDTWrapper
 
             totalsGrid.Invoke(new Action(() => { totalsGrid.DataSource = null; }));
             totalsGrid.Invoke(new Action(() => { totalsGrid.Rows.Clear(); }));
+            historyChart.Invoke(new Action(() => { historyChart.Series.Clear(); }));
+            scriptPointers.Clear();
 
 
             string proxyXmlResource = System.IO.Path.GetTempFileName();
@@ -509,6 +516,7 @@ namespace PDTWrapper
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
+                    File.Delete(proxyXmlResource);
                     return;
                 }
             }
@@ -616,7 +624,7 @@ namespace PDTWrapper
                 var thisClass = thisClassNode.Attribute("Class").Value;
                 string thisResource = "";
                 
-                if (scriptClasses.Rows.Count > 1)
+                if (scriptClasses.Rows.Count > 0)
                 {
                     var thisClassRow = from thistem in scriptClasses.AsEnumerable()
                                        where thistem.Field<string>("Class") == thisClass
@@ -734,11 +742,12 @@ namespace PDTWrapper
                         if (searchClassesInAscii)
                         {
                             //Read by buffer
-                            while (thisReader.BaseStream.Position < controlOffsetEnd && thisReader.ReadBlock(buffer, 0, buffer.Length - 1) > 0)
+                            int readCount;
+                            while (thisReader.BaseStream.Position < controlOffsetEnd && (readCount = thisReader.ReadBlock(buffer, 0, buffer.Length)) > 0)
                             {
                                 thisESPContent.Append(Regex.Replace(new string(buffer), nonAlphaNumericPattern, "").Replace("\0", "").ToLower());
 
-                                if (char.IsLetter(buffer[buffer.Length - 1]) == true)
+                                if (readCount == buffer.Length && char.IsLetter(buffer[buffer.Length - 1]) == true)
                                 {
                                     continue;
                                 }
@@ -890,6 +899,7 @@ namespace PDTWrapper
                 AddChartSeries("Instances unassigned", System.Drawing.Color.DarkGreen);
                 AddChartSeries("Instances undefined", System.Drawing.Color.DarkRed);
                 AddChartSeries("References", System.Drawing.Color.DarkRed);
+                AddChartSeries("Arrays", System.Drawing.Color.DarkOrange);
                 AddChartSeries("Classes defined", System.Drawing.Color.Blue);
 
                 totalsHistory.WriteXml(cacheHistoryPath, XmlWriteMode.WriteSchema);
@@ -1052,11 +1062,6 @@ namespace PDTWrapper
                 {
                     AddNodeToPapyrusView(xDoc.Root, rootNode, 1000);
                 }
-
-                if (showDataWhileLoading == false)
-                {
-                    papyrusStructureView.EndUpdate();
-                }
             }
             catch (System.OutOfMemoryException)
             {
@@ -1065,6 +1070,13 @@ namespace PDTWrapper
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (showDataWhileLoading == false)
+                {
+                    papyrusStructureView.EndUpdate();
+                }
             }
             outputBox.Invoke(new Action(() => { outputBox.AppendText("完成读取预处理数据" + Environment.NewLine); }));
 

@@ -74,6 +74,12 @@ namespace System.Windows.Forms.DataVisualization.Charting
             return series;
         }
 
+        public void Clear()
+        {
+            items.Clear();
+            owner.Invalidate();
+        }
+
         public IEnumerator<Series> GetEnumerator() { return items.GetEnumerator(); }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }

@@ -67,6 +67,36 @@ namespace PDTWrapper.Tests
         }
 
         [Fact]
+        public void ASecondLoadInOneSessionChartsItAndCountsItsPointersOnce()
+        {
+            using (var harness = Loaded())
+            {
+                harness.Load(harness.Savegame("save2.ess", 560));
+
+                Assert.Equal(2, ((DataView)harness.Get<Chart>("historyChart").DataSource).Count);
+                Assert.Contains(Message(harness, "warningWrongPointers").Split('(')[0].Replace("[COUNT]", "6").Replace("[NAME]", "questRef_var").Replace("[POINTER]", " 1002"), harness.Get<RichTextBoxEx>("analysisBox").Text);
+            }
+        }
+
+        [Fact]
+        public void ACommandThatFailsLetsTheNextOneRun()
+        {
+            using (var harness = new Harness())
+            {
+                harness.Start();
+                harness.Get<TextBox>("textBoxPathToSavegame").Text = "";
+                Harness.Answer(f => f != harness.form, "Yes");
+                harness.Click("zeroSectionButton_Click");
+                Harness.WaitFor(() => harness.Get<System.Threading.Tasks.Task>("executeCommandTask") == null, 10);
+
+                harness.Get<TextBox>("textBoxPathToSavegame").Text = harness.Savegame("save1.ess", 3);
+                Harness.Answer(f => f != harness.form, "Yes");
+                harness.Run(() => harness.Click("zeroSectionButton_Click"));
+                Assert.Empty(XDocument.Load(harness.EditedCopy()).Root.Element("active_threads").Elements());
+            }
+        }
+
+        [Fact]
         public void AMissingSavegameLoadsNothing()
         {
             using (var harness = new Harness())
