@@ -187,7 +187,7 @@ namespace PDTWrapper
         public void UpdatePathExecutePDTCommand(string toolCommand, string resourceNameSecond, string filterExpression = "", bool hideCmdWindow = true)
         {
 
-            if (executeCommandTask == null)
+            if (executeCommandTask == null || executeCommandTask.IsCompleted)
             {
                 this.executeCommandTask = Task.Factory.StartNew(() => {
                     UpdateExecuteCommandThread(toolCommand, resourceNameSecond, filterExpression, hideCmdWindow);
@@ -201,15 +201,10 @@ namespace PDTWrapper
         public void UpdateExecuteCommandThread(string toolCommand, string resourceNameSecond, string filterExpression, bool hideCmdWindow)
         {
             
-            try
-            {
-                UpdateEditCopyPath(textBoxPathToSavegame.Text);
-                ExecutePDTCommand(toolCommand, editedCopyPath, resourceNameSecond, filterExpression, hideCmdWindow);
-            }
-            finally
-            {
-                executeCommandTask = null;
-            }
+            UpdateEditCopyPath(textBoxPathToSavegame.Text);
+            ExecutePDTCommand(toolCommand, editedCopyPath, resourceNameSecond, filterExpression, hideCmdWindow);
+
+            executeCommandTask = null;
         }
 
         private StringBuilder nodeStringBuilder = new StringBuilder();

@@ -86,8 +86,7 @@ namespace PDTWrapper.Tests
                 harness.Start();
                 harness.Get<TextBox>("textBoxPathToSavegame").Text = "";
                 Harness.Answer(f => f != harness.form, "Yes");
-                harness.Click("zeroSectionButton_Click");
-                Harness.WaitFor(() => harness.Get<System.Threading.Tasks.Task>("executeCommandTask") == null, 10);
+                harness.Run(() => harness.Click("zeroSectionButton_Click"));
 
                 harness.Get<TextBox>("textBoxPathToSavegame").Text = harness.Savegame("save1.ess", 3);
                 Harness.Answer(f => f != harness.form, "Yes");

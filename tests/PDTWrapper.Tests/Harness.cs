@@ -73,7 +73,7 @@ namespace PDTWrapper.Tests
         public void Run(Action step)
         {
             step();
-            WaitFor(() => Get<Task>("executeCommandTask") == null);
+            WaitFor(() => Get<Task>("executeCommandTask") == null || Get<Task>("executeCommandTask").IsCompleted);
         }
 
         public string OutputText { get { return Get<RichTextBox>("outputBox").Text; } }
