@@ -621,9 +621,9 @@ namespace PDTWrapper
                 
                 if (scriptClasses.Rows.Count > 0)
                 {
-                    var thisClassRow = from thistem in scriptClasses.AsEnumerable()
-                                       where thistem.Field<string>("Class") == thisClass
-                                       select thistem;
+                    var thisClassRow = from thisRow in scriptClasses.AsEnumerable()
+                                       where thisRow.Field<string>("Class") == thisClass
+                                       select thisRow;
 
                     foreach (DataRow thisDataRow in thisClassRow)
                     {
@@ -681,16 +681,16 @@ namespace PDTWrapper
                     thisESPContent.Clear();
 
 
-                    long pexChrLength = new System.IO.FileInfo(thisESP).Length;
-                    long totalChrCounter = pexChrLength;
-                    if (totalChrCounter > 50000000)
+                    long resourceFileLength = new System.IO.FileInfo(thisESP).Length;
+                    long mappedLength = resourceFileLength;
+                    if (mappedLength > 50000000)
                     {
-                        totalChrCounter = 50000000;
+                        mappedLength = 50000000;
                     }
 
                     // Find where the list of script names in the archive ends
                     using (var mappedBsaFile = MemoryMappedFile.CreateFromFile(thisESP))
-                    using (var outFileViewStream = mappedBsaFile.CreateViewStream(0, pexChrLength > totalChrCounter ? totalChrCounter : pexChrLength))
+                    using (var outFileViewStream = mappedBsaFile.CreateViewStream(0, resourceFileLength > mappedLength ? mappedLength : resourceFileLength))
                     {
                         if (thisESP.Contains(".bsa"))
                         {
@@ -727,7 +727,7 @@ namespace PDTWrapper
                     }
 
                     using (var mappedResourceFile = MemoryMappedFile.CreateFromFile(thisESP))
-                    using (var resourceViewStream = mappedResourceFile.CreateViewStream(0, pexChrLength > totalChrCounter ? totalChrCounter : pexChrLength))
+                    using (var resourceViewStream = mappedResourceFile.CreateViewStream(0, resourceFileLength > mappedLength ? mappedLength : resourceFileLength))
                     using (System.IO.StreamReader thisReader = new System.IO.StreamReader(resourceViewStream))
                     {
                         if (0 == controlOffsetEnd) {
@@ -758,12 +758,12 @@ namespace PDTWrapper
 
                                     foreach (var thisResult in classesMatched)
                                     {
-                                        var queryHighestGrossingMovies =
-                                        from thistem in newScriptClasses.AsEnumerable()
-                                        where thistem.Field<string>("Class") == thisResult.Term
-                                        select thistem;
+                                        var matchingClassRows =
+                                        from thisRow in newScriptClasses.AsEnumerable()
+                                        where thisRow.Field<string>("Class") == thisResult.Term
+                                        select thisRow;
 
-                                        foreach (var thisResource in queryHighestGrossingMovies)
+                                        foreach (var thisResource in matchingClassRows)
                                         {
                                             thisResource.SetField<string>("Resource", System.IO.Path.GetFileNameWithoutExtension(thisESP));
                                         }
@@ -1548,27 +1548,27 @@ namespace PDTWrapper
 
         private void AppendFilter(string nodeText, string parentText = "") {
 
-            var process = nodeText.Split(new char[] { ';' });
+            var nodeParts = nodeText.Split(new char[] { ';' });
 
-            if (process.Length == 0) { return; }
+            if (nodeParts.Length == 0) { return; }
 
             var classText = "Class:";
             var scriptIDText = "ScriptID:";
 
-            if (process[0].Contains(classText))
+            if (nodeParts[0].Contains(classText))
             {
-                scriptsFilter += process[0].Replace(classText, "") + " ( [script_name] )" + Environment.NewLine;
+                scriptsFilter += nodeParts[0].Replace(classText, "") + " ( [script_name] )" + Environment.NewLine;
             }
-            else if (process[0].Contains(scriptIDText))
+            else if (nodeParts[0].Contains(scriptIDText))
             {
                 scriptsFilter += "( " + GetScriptInstanceFilter(nodeText) + " )" + Environment.NewLine;
             }
             else if (parentText.Contains(scriptIDText))
             {
-                var parentProcess = parentText.Split(new char[] { ';' });
-                if (parentProcess.Length > 0)
+                var parentParts = parentText.Split(new char[] { ';' });
+                if (parentParts.Length > 0)
                 {
-                    var variableName = process[0].Split(new char[] { ':' })[0];
+                    var variableName = nodeParts[0].Split(new char[] { ':' })[0];
                     var variablePrefix = variableName.Contains("_var") ? "::" : "";
                     scriptsFilter += "(  " + variablePrefix + variableName + " ( [variable_name] ), [and], " + GetScriptInstanceFilter(parentText) + " )" + Environment.NewLine;
                 }
@@ -1582,9 +1582,9 @@ namespace PDTWrapper
             var scriptParameter = "";
             var classText = "Class:";
             var refIDText = "RefID:";
-            var process = nodeText.Split(new char[] { ';' });
+            var nodeParts = nodeText.Split(new char[] { ';' });
 
-            foreach (var thisFilter in process)
+            foreach (var thisFilter in nodeParts)
             {
                 if (thisFilter.Contains(classText))
                 {
@@ -1749,14 +1749,14 @@ namespace PDTWrapper
                 }
                 else
                 {
-                    string[] widholeParts = parts[1].Split(new char[] { '@' });
+                    string[] searchParts = parts[1].Split(new char[] { '@' });
 
                     detaisTabs.SelectedIndex = 1;
 
                     TreeNode firstFoundNode = null;
-                    SearchScriptData(widholeParts[0]);
+                    SearchScriptData(searchParts[0]);
 
-                    if (widholeParts.Length <= 1)
+                    if (searchParts.Length <= 1)
                     {
                         return;
                     }
@@ -1772,10 +1772,10 @@ namespace PDTWrapper
                                 firstFoundNode = oldFound;
                             }
 
-                            for (int x = 1; x < widholeParts.Length; x++)
+                            for (int x = 1; x < searchParts.Length; x++)
                             {
 
-                                if (!oldFound.Text.Contains(widholeParts[x]))
+                                if (!oldFound.Text.Contains(searchParts[x]))
                                 {
                                     foundRequired = false;
                                 }
@@ -1786,7 +1786,7 @@ namespace PDTWrapper
                             return;
                         }
 
-                        SearchScriptData(widholeParts[0]);
+                        SearchScriptData(searchParts[0]);
                     }
                 } 
             }
