@@ -105,7 +105,7 @@ namespace PDTWrapper
             resources.ApplyResources(this.papyrusStructureView, "papyrusStructureView");
             this.papyrusStructureView.Name = "papyrusStructureView";
             this.papyrusStructureView.DrawNode += new System.Windows.Forms.DrawTreeNodeEventHandler(this.papyrusStructureView_DrawNode);
-            this.papyrusStructureView.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treeView1_AfterSelect);
+            this.papyrusStructureView.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.papyrusStructureView_AfterSelect);
             this.papyrusStructureView.NodeMouseClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.papyrusStructureView_NodeMouseClick);
             this.papyrusStructureView.NodeMouseDoubleClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.papyrusStructureView_NodeMouseDoubleClick);
             // 
@@ -164,7 +164,7 @@ namespace PDTWrapper
             resources.ApplyResources(this.loadSavegameButton, "loadSavegameButton");
             this.loadSavegameButton.Name = "loadSavegameButton";
             this.loadSavegameButton.UseVisualStyleBackColor = true;
-            this.loadSavegameButton.Click += new System.EventHandler(this.button1_Click);
+            this.loadSavegameButton.Click += new System.EventHandler(this.loadSavegameButton_Click);
             // 
             // transferDataButton
             // 
@@ -600,9 +600,9 @@ namespace PDTWrapper
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.Name = "MainForm";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.Form1_FormClosed);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
+            this.Load += new System.EventHandler(this.MainForm_Load);
             ((System.ComponentModel.ISupportInitialize)(this.historyChart)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.totalsGrid)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.classesView)).EndInit();

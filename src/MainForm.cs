@@ -209,7 +209,7 @@ namespace PDTWrapper
 
         private StringBuilder nodeStringBuilder = new StringBuilder();
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void MainForm_Load(object sender, EventArgs e)
         {
 
             this.Text = this.Text + "；本地化：" + Thread.CurrentThread.CurrentCulture.Name;
@@ -327,11 +327,11 @@ namespace PDTWrapper
 
         }
 
-        private void treeView1_AfterSelect(object sender, TreeViewEventArgs e)
+        private void papyrusStructureView_AfterSelect(object sender, TreeViewEventArgs e)
         {
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void loadSavegameButton_Click(object sender, EventArgs e)
         {
             if (this.textBoxPathToSavegame.Text.Replace(" ", "").Length > 1)
             {
@@ -386,12 +386,12 @@ namespace PDTWrapper
             textBoxPathToDataFolder.Text = "";
         }
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
 
         }
 
-        private void Form1_FormClosed(object sender, FormClosedEventArgs e)
+        private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             TerminatePDTProcess();
         }

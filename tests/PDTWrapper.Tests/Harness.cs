@@ -65,7 +65,7 @@ namespace PDTWrapper.Tests
         public void Load(string savegame)
         {
             Get<TextBox>("textBoxPathToSavegame").Text = savegame;
-            Click("button1_Click");
+            Click("loadSavegameButton_Click");
             WaitFor(() => Get<Task>("readingTask") == null || Get<Task>("readingTask").IsCompleted);
         }
 
