@@ -41,9 +41,8 @@ namespace PDTWrapper
                 using (LanguageBox selectLanguage = new LanguageBox())
                 {
                     selectLanguage.ShowDialog();
-                    string backupFolderName = selectLanguage.backupFolderName;
 
-                    Directory.CreateDirectory(backupFolderName);
+                    Directory.CreateDirectory(selectLanguage.backupFolderName);
                 }
 
             }
@@ -306,7 +305,7 @@ namespace PDTWrapper
                 if (System.IO.Directory.Exists(savegameSaves) && Directory.EnumerateFiles(savegameSaves).Any())
                 {
                     var dinfo = new DirectoryInfo(savegameSaves);
-                    var savegameFilePath = dinfo.GetFiles().OrderByDescending(f => f.LastWriteTime).First().FullName.ToString();
+                    var savegameFilePath = dinfo.GetFiles().OrderByDescending(f => f.LastWriteTime).First().FullName;
                     
                     this.textBoxPathToSavegame.Text =
                     this.openESSDialog.FileName = savegameFilePath;
@@ -315,7 +314,7 @@ namespace PDTWrapper
                 if (System.IO.Directory.Exists(savegameLogs))
                 {
                     var dinfo = new DirectoryInfo(savegameLogs);
-                    var savegameFilePath = dinfo.GetFiles().OrderByDescending(f => f.LastWriteTime).First().FullName.ToString();
+                    var savegameFilePath = dinfo.GetFiles().OrderByDescending(f => f.LastWriteTime).First().FullName;
                     
                     this.textBoxPapyrusLog.Text =
                     this.openPapyrusLogDialog.FileName = savegameFilePath;
@@ -1092,13 +1091,13 @@ namespace PDTWrapper
                 var classesMatched
                    = from r in dataTable.AsEnumerable()
                      where r.Field<string>("Class").Contains(thisInstance.scriptClass)
-                     select new { Resource = r.Field<string>("Resource").ToString() };
+                     select new { Resource = r.Field<string>("Resource") };
                 
 
                 //Assume all the instances with the same class point to the same resource
                 string resourceName = classesMatched.FirstOrDefault().Resource;
 
-                AppendAnalysisText(threadsPerInstanceWarning.Text.Replace("[VALUE]", thisInstance.threadsCount.ToString()).Replace("[SCRIPTID]", "|" + thisInstance.scriptID.ToString() + "#Self:"+ thisInstance.scriptID.ToString() + "|").Replace("[ROUTINE]", thisInstance.routineName.ToString()).Replace("[CLASS]", "|" + thisInstance.scriptClass.ToString() + "#Class: " + thisInstance.scriptClass.ToString() + "|").Replace("[RESOURCE]", "|" + resourceName + "#Resource: " + resourceName + "|") + Environment.NewLine + thisInstance.instructionExample + Environment.NewLine + Environment.NewLine);
+                AppendAnalysisText(threadsPerInstanceWarning.Text.Replace("[VALUE]", thisInstance.threadsCount.ToString()).Replace("[SCRIPTID]", "|" + thisInstance.scriptID + "#Self:"+ thisInstance.scriptID + "|").Replace("[ROUTINE]", thisInstance.routineName).Replace("[CLASS]", "|" + thisInstance.scriptClass + "#Class: " + thisInstance.scriptClass + "|").Replace("[RESOURCE]", "|" + resourceName + "#Resource: " + resourceName + "|") + Environment.NewLine + thisInstance.instructionExample + Environment.NewLine + Environment.NewLine);
             }
 
             // Analyse all threads and for each thread, determine the resource it can use
@@ -1114,7 +1113,7 @@ namespace PDTWrapper
                     var classesMatched
                        = from r in dataTable.AsEnumerable()
                          where r.Field<string>("Class").Contains(thisClass)
-                         select new { Resource = r.Field<string>("Resource").ToString() };
+                         select new { Resource = r.Field<string>("Resource") };
 
 
                     //Assume all the instances with the same class point to the same resource
@@ -1204,7 +1203,7 @@ namespace PDTWrapper
                         var classesMatched
                            = from r in classesDataTable.AsEnumerable()
                              where r.Field<string>("Class").Contains(thisAttribute.Value)
-                             select new { Resource = r.Field<string>("Resource").ToString()};
+                             select new { Resource = r.Field<string>("Resource")};
                         var firstMatch = classesMatched.FirstOrDefault();
                         if (firstMatch != null) {
                             var classResource = firstMatch.Resource;
@@ -1426,9 +1425,8 @@ namespace PDTWrapper
                 return;
             }
 
-            string searchString = filterBox.Text;
 
-            SearchScriptData(searchString);
+            SearchScriptData(filterBox.Text);
             
         }
 
@@ -1458,8 +1456,7 @@ namespace PDTWrapper
         private void transferDataButton_Click(object sender, EventArgs e)
         {
             
-            var form1 = new FormTransferData(scriptsFilter, this);
-            form1.Show();
+            new FormTransferData(scriptsFilter, this).Show();
         }
 
         private void totalsGrid_Click(object sender, EventArgs e)
@@ -1631,20 +1628,17 @@ namespace PDTWrapper
 
         private void removeInstancesButton_Click(object sender, EventArgs e)
         {
-            var form1 = new FormRemoveInstances(scriptsFilter, this);
-            form1.Show();
+            new FormRemoveInstances(scriptsFilter, this).Show();
         }
 
         private void zeroScriptVariablesButton_Click(object sender, EventArgs e)
         {
-            var form1 = new FormZeroScriptVariables(scriptsFilter, this);
-            form1.Show();
+            new FormZeroScriptVariables(scriptsFilter, this).Show();
         }
 
         private void stopActiveThreadsButton_Click(object sender, EventArgs e)
         {
-            var form1 = new FormTerminateThreads(scriptsFilter, this);
-            form1.Show();
+            new FormTerminateThreads(scriptsFilter, this).Show();
         }
 
 
@@ -1668,8 +1662,7 @@ namespace PDTWrapper
                 }
             }
 
-            var formVariable = new FormSetVariable(scriptsFilter, pointerValue, this);
-            formVariable.Show();
+            new FormSetVariable(scriptsFilter, pointerValue, this).Show();
 
         }
 
@@ -1691,14 +1684,12 @@ namespace PDTWrapper
                     }
                 }
             }
-            var formVariable = new FormCreateInstance(scriptsFilter, pointerValue, this);
-            formVariable.Show();
+            new FormCreateInstance(scriptsFilter, pointerValue, this).Show();
         }
 
         private void compareScriptClassesButton_Click(object sender, EventArgs e)
         {
-            var formVariable = new FormCompareDefinitions(this);
-            formVariable.Show();
+            new FormCompareDefinitions(this).Show();
         }
 
         private void pathElementsPanel_Paint(object sender, PaintEventArgs e)
@@ -1719,8 +1710,7 @@ namespace PDTWrapper
 
         private void removeReferenceButton_Click(object sender, EventArgs e)
         {
-            var variableFormWindow = new FormRemoveScriptReferences(scriptsFilter, this);
-            variableFormWindow.Show();
+            new FormRemoveScriptReferences(scriptsFilter, this).Show();
         }
 
         private void analysisBox_LinkClicked(object sender, LinkClickedEventArgs e)
